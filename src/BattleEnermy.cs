@@ -1,0 +1,62 @@
+using UnityEngine;
+
+public class BattleEnermy : MonoBehaviour
+{
+
+    /// <summary>
+    /// Each value is an index into particleAnim, so the array order in the inspector must follow
+    /// grount, hit, bite.
+    /// </summary>
+    public enum ParticleName
+    {
+        grount,
+        hit,
+        bite
+    }
+
+    [SerializeField]
+    private BattleScript battleScript;
+    [SerializeField]
+    private GameObject[] particleAnim;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        
+    }
+
+    public void CallParticle(ParticleName type)
+    {
+        // A value with no matching array slot throws IndexOutOfRangeException.
+        particleAnim[(int)type].SetActive(true);
+        Debug.Log("Usada a particula de ID:" +(int)type+ ", que é = "+ particleAnim[(int)type]);
+    }
+
+    /// <summary>
+    /// Atacou, Grount and Mordeu use the same fixed slots as ParticleName: 1, 0 and 2.
+    /// </summary>
+    public void Atacou()
+    {
+        particleAnim[1].SetActive(true);
+    }
+
+    public void Grount()
+    {
+        particleAnim[0].SetActive(true);
+    }
+    public void Mordeu()
+    {
+        particleAnim[2].SetActive(true);
+    }
+
+
+    public void EndAnim()
+    {
+    }
+}
