@@ -8,5 +8,6 @@ public enum ItemType
     Equipment = 1,
     Material = 2,
     Seed = 3,
+    Healing = 4,
 
 }

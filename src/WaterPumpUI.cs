@@ -139,8 +139,6 @@ private RectTransform endPivot;
     private float lastTargetValue = 0f;
     private float progress;
 
-    float lastPositionMagnitude = 0f;
-
     private Vector2 lastMousePosition;
 
     [Header("DesativarPainel")]
@@ -470,7 +468,7 @@ private RectTransform endPivot;
         progressSlider.value = 0f;
 
         // força sincronização com o Update
-        lastPositionMagnitude = Vector2.Distance(
+        lastPistonDistance = Vector2.Distance(
             piston.anchoredPosition,
             startPivot.anchoredPosition
         );
@@ -488,7 +486,7 @@ private RectTransform endPivot;
         targetValue = 0f;
 
         isDragging = false;
-        lastPositionMagnitude = 0f;
+        lastPistonDistance = 0f;
 
         piston.anchoredPosition = startPivot.anchoredPosition; // reset pelo pivot inicial certo
     }
