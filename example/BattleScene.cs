@@ -28,13 +28,16 @@ public class BattleScene
     public Slider EnemyHealth;
     public BattleAnimationUnitController PlayerUnitView;
     public BattleAudioController BattleAudio;
+    public AudioSource Effect;
     public AudioSource MusicGame;
     public AudioSource MusicBattle;
     public GameObject FadePanel;
     public MissionManager Missions;
+    public StatusBarPlayer StatusBar;
     public InventoryManager Inventory;
     public GameSystems Systems;
     public GameObject ConfirmPanel;
+    public TMP_Text ConfirmText;
     public Button ConfirmYes;
     public Button ConfirmNo;
     public HouseManager House;
@@ -45,6 +48,7 @@ public class BattleScene
     public JavaliCombat Javali;
     public PlayerController Player;
     public Clips Clips;
+    public readonly List<GameObject> Particles = new List<GameObject>();
 
     /// <summary>
     /// Loads the scene; the hotbar starts with three Maçãs.
@@ -121,16 +125,16 @@ public class BattleScene
         Missions = Add<MissionManager>("MissionManager");
 
         GameObject audio = new GameObject("BattleAudio");
-        AudioSource effect = audio.AddComponent<AudioSource>();
+        Effect = audio.AddComponent<AudioSource>();
         MusicGame = audio.AddComponent<AudioSource>();
         MusicBattle = audio.AddComponent<AudioSource>();
         MusicGame.volume = 0.8f;
         MusicGame.Play();
         BattleAudio = audio.AddComponent<BattleAudioController>()
-            .SetField("audioEffect", effect).SetField("musicGame", MusicGame).SetField("musicBattle", MusicBattle)
+            .SetField("audioEffect", Effect).SetField("musicGame", MusicGame).SetField("musicBattle", MusicBattle)
             .SetField("masterVolume", NewSlider("MasterVolume", 1f, 1f)).SetField("musicVolume", NewSlider("MusicVolume", 1f, 0.8f));
 
-        StatusBarPlayer statusBar = Add<StatusBarPlayer>("StatusBar")
+        StatusBar = Add<StatusBarPlayer>("StatusBar")
             .SetField("playerData", PlayerData).SetField("sliderVida", NewSlider("StatusVida", 1f, 0f))
             .SetField("txtNivel", Add<TMP_Text>("StatusNivel")).SetField("textManager", Texts);
 
@@ -146,7 +150,7 @@ public class BattleScene
         Buttons = Inactive("BtnsLateral");
         PlayerHealth = NewSlider("PlayerHealth", 1f, 0f);
         EnemyHealth = NewSlider("EnemyHealth", 1f, 0f);
-        BattleUI.SetField("StatusBarPlayer", statusBar).SetField("playerHealthSlider", PlayerHealth).SetField("enemyHealthSlider", EnemyHealth)
+        BattleUI.SetField("StatusBarPlayer", StatusBar).SetField("playerHealthSlider", PlayerHealth).SetField("enemyHealthSlider", EnemyHealth)
             .SetField("txtEnermyName", Add<TMP_Text>("TxtEnermyName")).SetField("txtEnermyLevel", Add<TMP_Text>("TxtEnermyLevel"))
             .SetField("txtBattleLog", BattleLog).SetField("txtAtkInfo", Add<TMP_Text>("TxtAtkInfo")).SetField("txtBtlSlcOpt", Add<TMP_Text>("TxtBtlSlcOpt"))
             .SetField("btnsLateral", Buttons).SetField("UiBtnsAtk", Inactive("UiBtnsAtk")).SetField("btlItemsConsumiveis", Inactive("BtlItemsConsumiveis"))
@@ -163,7 +167,7 @@ public class BattleScene
         ConfirmYes = Add<Button>("BtnSim");
         ConfirmNo = Add<Button>("BtnNao");
         ConfirmUseItemUI confirm = Add<ConfirmUseItemUI>("ConfirmUseItem")
-            .SetField("painel", ConfirmPanel).SetField("txtItem", Add<TMP_Text>("TxtItem"))
+            .SetField("painel", ConfirmPanel).SetField("txtItem", ConfirmText = Add<TMP_Text>("TxtItem"))
             .SetField("btnSim", ConfirmYes).SetField("btnNao", ConfirmNo).SetField("textManager", Texts);
         Systems = Add<GameSystems>("GameSystems")
             .SetField("inventory", Inventory).SetField("playerController", Player).SetField("playerData", PlayerData)
@@ -185,11 +189,9 @@ public class BattleScene
         Clips = Add<Clips>("Clips");
         Clips.Add(BattlePanel, 1f, "IntroFinished");
         Clips.Add(FadePanel, 1f, "DesActive");
-        foreach (GameObject particle in particles)
+        foreach (GameObject particle in Particles)
             Clips.Add(particle, 0.5f, "DesActive");
     }
-
-    private readonly List<GameObject> particles = new List<GameObject>();
 
     private void MakeAssets()
     {
@@ -269,7 +271,7 @@ public class BattleScene
         {
             GameObject particle = Inactive(name + "." + field);
             particle.AddComponent<AutoDesActive>();
-            particles.Add(particle);
+            Particles.Add(particle);
             view.SetField(field, particle);
         }
         return view;

@@ -53,6 +53,13 @@ namespace UnityEngine
 
         public static void ReleaseMouseButton(int button) => released.Add(button);
 
+        internal static void Reset()
+        {
+            axes.Clear();
+            EndFrame();
+            mousePosition = new Vector3(0f, 0f, 0f);
+        }
+
         internal static void EndFrame()
         {
             pressed.Clear();
