@@ -8,7 +8,6 @@ public class MissionManager : MonoBehaviour
 {
     public enum EstadoMissao
     {
-        Inativa,
         Ativa,
         Completa
     }
