@@ -295,12 +295,12 @@ public class BattleScene
         return slider;
     }
 
-    private static T Add<T>(string name) where T : Component, new()
+    public static T Add<T>(string name) where T : Component, new()
     {
         return new GameObject(name).AddComponent<T>();
     }
 
-    private static GameObject Inactive(string name)
+    public static GameObject Inactive(string name)
     {
         GameObject go = new GameObject(name);
         go.SetActive(false);

@@ -15,6 +15,20 @@ public class BattleTests : EngineTest
         scene.Battle.OnBattleEnded += results.Add;
     }
 
+    private BattleUnit PlayerUnit()
+    {
+        BattleUnit unit = new BattleUnit();
+        unit.InitializeFromPlayer(scene.PlayerData);
+        return unit;
+    }
+
+    private BattleUnit EnemyUnit(EnermyName name)
+    {
+        BattleUnit unit = new BattleUnit();
+        unit.InitializeFromEnemy(scene.Enemies[name]);
+        return unit;
+    }
+
     private List<string> ActionsOf(string unit) =>
         log.Where(l => l.Contains(unit + " tenta usar ")).Select(l => l.Substring(l.IndexOf("tenta usar ") + 11)).ToList();
 
@@ -46,13 +60,10 @@ public class BattleTests : EngineTest
     [InlineData("Morder", 25f, 1)]
     public void Damage_is_strength_doubled_by_Morder_plus_agility_for_BaterRapido_less_defense_and_at_least_1(string skillName, float defense, int expected)
     {
-        BattleUnit attacker = new BattleUnit();
-        attacker.InitializeFromPlayer(scene.PlayerData);
-        BattleUnit defender = new BattleUnit();
-        defender.InitializeFromEnemy(scene.Enemies[EnermyName.Javali]);
+        BattleUnit defender = EnemyUnit(EnermyName.Javali);
         defender.Defense = defense;
 
-        Assert.Equal(expected, new BattleCombatSystem().CalculateDamage(attacker, defender, scene.PlayerData.skills.First(s => s.SkillName == skillName)));
+        Assert.Equal(expected, new BattleCombatSystem().CalculateDamage(PlayerUnit(), defender, scene.PlayerData.skills.First(s => s.SkillName == skillName)));
     }
 
     [Fact]
@@ -77,8 +88,7 @@ public class BattleTests : EngineTest
     [Fact]
     public void A_buff_used_again_lasts_longer_instead_of_stacking_then_wears_off()
     {
-        BattleUnit unit = new BattleUnit();
-        unit.InitializeFromPlayer(scene.PlayerData);
+        BattleUnit unit = PlayerUnit();
         SkillData grunhido = scene.PlayerData.skills[3];
 
         unit.ApplyStatusEffect(new StatusEffect(grunhido));
@@ -98,10 +108,8 @@ public class BattleTests : EngineTest
     [Fact]
     public void A_skill_plays_its_animation_particle_and_sound_and_lands_with_the_hit_by_its_type()
     {
-        BattleUnit player = new BattleUnit();
-        player.InitializeFromPlayer(scene.PlayerData);
-        BattleUnit enemy = new BattleUnit();
-        enemy.InitializeFromEnemy(scene.Enemies[EnermyName.Javali]);
+        BattleUnit player = PlayerUnit();
+        BattleUnit enemy = EnemyUnit(EnermyName.Javali);
         BattleSkillExecutor executor = new BattleSkillExecutor(new BattleCombatSystem());
         SkillData morder = scene.PlayerData.skills[2];
         SkillData cura = ScriptableObject.CreateInstance<SkillData>();
@@ -130,13 +138,8 @@ public class BattleTests : EngineTest
     [Fact]
     public void The_quicker_unit_starts_a_tie_goes_to_the_player_and_no_turn_follows_a_stop()
     {
-        BattleUnit player = new BattleUnit();
-        player.InitializeFromPlayer(scene.PlayerData);
-        BattleUnit morcego = new BattleUnit();
-        morcego.InitializeFromEnemy(scene.Enemies[EnermyName.Morcego]);
+        BattleUnit player = PlayerUnit();
         scene.Enemies[EnermyName.Javali].agilidade = 3f;
-        BattleUnit javali = new BattleUnit();
-        javali.InitializeFromEnemy(scene.Enemies[EnermyName.Javali]);
 
         TurnSystem turns = new TurnSystem();
         List<bool> changes = new List<bool>();
@@ -144,9 +147,9 @@ public class BattleTests : EngineTest
         turns.OnTurnChanged += changes.Add;
         turns.OnEnemyTurn += () => enemyTurns++;
 
-        turns.Initialize(player, morcego);
+        turns.Initialize(player, EnemyUnit(EnermyName.Morcego));
         turns.EndTurn();
-        turns.Initialize(player, javali);
+        turns.Initialize(player, EnemyUnit(EnermyName.Javali));
         turns.Stop();
         turns.EndTurn();
 

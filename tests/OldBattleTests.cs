@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static BattleScene;
 
 /// <summary>
 /// The older BattleScript, driven as its panel's clips drive it: the test fires their events.
@@ -30,15 +31,6 @@ public class OldBattleTests : EngineTest
     {
         scene = BattleScene.Build();
     }
-
-    private static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
-    }
-
-    private static T Add<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
 
     private void Load(EnermyName enemy)
     {

@@ -2,6 +2,7 @@ using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static BattleScene;
 
 public class WaterPumpTests : EngineTest
 {
@@ -46,15 +47,6 @@ public class WaterPumpTests : EngineTest
                 .SetField("closePumpPainelBtn", close = Add<Button>("Close"))
                 .SetField("smoothSpeed", 50f).SetField("maxProgress", 3f);
         });
-    }
-
-    private static T Add<T>(string name) where T : Component, new() => new GameObject(name).AddComponent<T>();
-
-    private static GameObject Inactive(string name)
-    {
-        GameObject go = new GameObject(name);
-        go.SetActive(false);
-        return go;
     }
 
     private static RectTransform Pivot(float x, float y)
