@@ -77,7 +77,7 @@ public class CamFollow : MonoBehaviour
                     startMoveCam = false;
                     velocidade = 0.1f;
                 }
-                else if (Mathf.Abs(posi.x) - Mathf.Abs(targetPosition) < 5f)
+                else if (Mathf.Abs(posi.x - targetPosition) < 5f)
                 {
                     velocidade = 0.05f;
                 }
@@ -93,7 +93,7 @@ public class CamFollow : MonoBehaviour
                     startMoveCam = false;
                     velocidade = 0.1f;
                 }
-                else if (Mathf.Abs(posi.y) - Mathf.Abs(targetPosition) < 5f)
+                else if (Mathf.Abs(posi.y - targetPosition) < 5f)
                 {
                     velocidade = 0.05f;
                 }

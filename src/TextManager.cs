@@ -33,7 +33,7 @@ public class TextManager : MonoBehaviour
         // fetched through UnityWebRequest.
         if (filePath.Contains("://"))
         {
-            UnityWebRequest www = UnityWebRequest.Get(filePath);
+            using UnityWebRequest www = UnityWebRequest.Get(filePath);
             yield return www.SendWebRequest();
 
             if (www.result == UnityWebRequest.Result.ConnectionError || www.result == UnityWebRequest.Result.ProtocolError)

@@ -34,7 +34,7 @@ public class TextManagerMenus : MonoBehaviour
 {
     if (filePath.Contains("://"))
     {
-        UnityWebRequest www = UnityWebRequest.Get(filePath);
+        using UnityWebRequest www = UnityWebRequest.Get(filePath);
         yield return www.SendWebRequest();
 
         if (www.result == UnityWebRequest.Result.ConnectionError ||

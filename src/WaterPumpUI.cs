@@ -156,10 +156,13 @@ private RectTransform endPivot;
         progressSlider.maxValue = maxProgress;
         progressSlider.minValue = 0f;
 
+        pumpMode = 0;
         startPivot = startPivotA;
         endPivot = endPivotA;
 
         pumpStages = pumpStagesA;
+        pumpModeText.text = "MODE A";
+        currentStage = -1;
 
         ResetPump();
     }
@@ -256,6 +259,9 @@ private RectTransform endPivot;
     }
     void TogglePumpMode()
     {
+        StopAllCoroutines();
+        StopGeyser();
+
         pumpMode++;
         if (pumpMode > 1)
             pumpMode = 0;
@@ -450,14 +456,8 @@ private RectTransform endPivot;
     {
         foreach (var p in geyserParticles)
         {
-            if (IsPistonBlockingGeyser())
-            {
-                sideLeakParticle[pumpMode].SetActive(false);
-            }
-            else
-            {
-                p.particle.SetActive(false);
-            }
+            sideLeakParticle[pumpMode].SetActive(false);
+            p.particle.SetActive(false);
         }
 
         geyserEffect.SetActive(false);
@@ -493,6 +493,7 @@ private RectTransform endPivot;
 
     void ClosePumpPainel()
     {
+        StopGeyser();
         gameObject.SetActive(false);
     }
 }

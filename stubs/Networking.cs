@@ -6,7 +6,7 @@ using System.Net.Http;
 
 namespace UnityEngine.Networking
 {
-    public class UnityWebRequest
+    public class UnityWebRequest : IDisposable
     {
         public enum Result
         {
@@ -56,6 +56,13 @@ namespace UnityEngine.Networking
                 error = e.Message;
             }
             return new UnityWebRequestAsyncOperation();
+        }
+
+        /// <summary>
+        /// The engine frees the request's native buffers here; this stand-in holds none.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 

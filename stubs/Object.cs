@@ -251,7 +251,7 @@ namespace UnityEngine
             coroutine?.Stop();
         }
 
-        internal void StopAllCoroutines()
+        public void StopAllCoroutines()
         {
             foreach (Coroutine coroutine in coroutines.ToList())
                 coroutine.Stop();

@@ -140,6 +140,26 @@ public class WaterPumpTests : EngineTest
     }
 
     [Fact]
+    public void Closing_mid_geyser_in_mode_B_and_reopening_starts_clean_in_mode_A()
+    {
+        mode.onClick.Invoke();
+        StartDragging();
+        PumpUntilTheGeyser(10f);
+        EngineHost.Run(1.52f);
+        Assert.True(spouts[0].activeSelf);
+
+        close.onClick.Invoke();
+        pump.gameObject.SetActive(true);
+        EngineHost.RunFrame(0.02f);
+
+        Assert.False(geyser.activeSelf || spouts[0].activeSelf);
+        Assert.Equal("MODE A", modeText.text);
+        Assert.Same(sprites[0], pumpImage.sprite);
+        mode.onClick.Invoke();
+        Assert.Equal("MODE B", modeText.text);
+    }
+
+    [Fact]
     public void Auto_mode_cycles_its_speeds_and_pumps_alone_mode_B_resets_onto_its_own_pivots_and_close_hides()
     {
         auto.onClick.Invoke();
