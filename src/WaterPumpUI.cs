@@ -454,11 +454,9 @@ private RectTransform endPivot;
 
     void StopGeyser()
     {
+        sideLeakParticle[pumpMode].SetActive(false);
         foreach (var p in geyserParticles)
-        {
-            sideLeakParticle[pumpMode].SetActive(false);
             p.particle.SetActive(false);
-        }
 
         geyserEffect.SetActive(false);
 
