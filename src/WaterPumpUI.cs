@@ -220,11 +220,9 @@ private RectTransform endPivot;
         if (autoLevel == 0 || geyserActive)
             return;
 
-        float framesPerSecond = autoLevel;
-
         // Sine maps to 0..1, so the piston sweeps the full stroke; higher levels shorten the
         // period, e.g. level 2 with autoSpeed 2 gives about 1.57 s per stroke.
-        targetValue = (Mathf.Sin(Time.time * autoSpeed * framesPerSecond) + 1f) / 2f;
+        targetValue = (Mathf.Sin(Time.time * autoSpeed * autoLevel) + 1f) / 2f;
     }
 
     void ToggleAutoMode()
