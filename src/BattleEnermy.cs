@@ -39,20 +39,20 @@ public class BattleEnermy : MonoBehaviour
     }
 
     /// <summary>
-    /// Atacou, Grount and Mordeu use the same fixed slots as ParticleName: 1, 0 and 2.
+    /// Atacou, Grount and Mordeu turn on the slots of hit, grount and bite.
     /// </summary>
     public void Atacou()
     {
-        particleAnim[1].SetActive(true);
+        particleAnim[(int)ParticleName.hit].SetActive(true);
     }
 
     public void Grount()
     {
-        particleAnim[0].SetActive(true);
+        particleAnim[(int)ParticleName.grount].SetActive(true);
     }
     public void Mordeu()
     {
-        particleAnim[2].SetActive(true);
+        particleAnim[(int)ParticleName.bite].SetActive(true);
     }
 
 
